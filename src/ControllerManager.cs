@@ -29,6 +29,9 @@ public class ControllerManager : SingletonGame<ControllerManager> {
 		btnFire.ButtonUpEvent += OnFireUp;
 		btnDown.ButtonDownEvent += OnDownDown;
 		btnDown.ButtonUpEvent += OnDownUp;
+		joyStick.onMoveLeft += ETCMoveLeft;
+		joyStick.onMoveRight += ETCMoveRight;
+		joyStick.onMoveEnd += ETCEnd;
 	}
 
 	/// <summary>

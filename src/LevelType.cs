@@ -1,0 +1,6 @@
+public enum LevelType
+{
+    Type1,
+    Type2,
+    Type3
+}

@@ -1,0 +1,30 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// A platform that drops away shortly after it is first landed on, then is removed.
+/// </summary>
+public class PlatformDrop : MonoBehaviour
+{
+    public float delay = 0.5f;
+    private bool isDrop;
+
+    /// <summary>
+    /// Called on every collision with the player; only the first one starts the drop.
+    /// </summary>
+    public void Action()
+    {
+        if (isDrop)
+        {
+            return;
+        }
+        isDrop = true;
+        DOTween.Sequence().AppendInterval(delay).AppendCallback(() =>
+        {
+            transform.DOMoveY(transform.position.y - 10, 2f).OnComplete(() =>
+            {
+                Destroy(gameObject);
+            });
+        });
+    }
+}
