@@ -53,29 +53,19 @@ public static class Host
             case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
             case "show": Show(); break;
             case "": break;
-            default: Console.WriteLine("commands: tap NAME, press NAME, release NAME, joy left|right|end, wait SECONDS, show"); break;
+            default: Console.WriteLine("unknown command"); break;
         }
     }
 
     /// <summary>A key, a tk2d button, or else the screen's OnClickNAME when pressed.</summary>
     private static void Hold(string name, bool down)
     {
-        KeyCode key;
         tk2dButton button = Object.FindObjectsOfType<tk2dButton>().FirstOrDefault(b => b.name == name);
-        if (Enum.TryParse(name, out key))
-        {
-            if (down) Engine.Press(key); else Engine.Release(key);
-        }
-        else if (button != null)
-        {
-            if (down) button.Press(); else button.Release();
-        }
-        else if (down)
-        {
-            var screen = Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetMethod("OnClick" + name) != null);
-            if (screen == null) Console.WriteLine("no button " + name);
-            else screen.GetType().GetMethod("OnClick" + name).Invoke(screen, null);
-        }
+        var screen = Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetMethod("OnClick" + name) != null);
+        if (Enum.TryParse(name, out KeyCode key)) Engine.Hold(key, down);
+        else if (button != null) button.Hold(down);
+        else if (down && screen != null) screen.GetType().GetMethod("OnClick" + name).Invoke(screen, null);
+        else if (down) Console.WriteLine("no button " + name);
     }
 
     private static void Show()
@@ -86,11 +76,8 @@ public static class Host
         foreach (var sprite in Object.FindObjectsOfType<tk2dSprite>()) Console.WriteLine($"  {sprite.name}: {sprite.spriteName}");
         Player player = Object.FindObjectOfType<Player>();
         if (player != null)
-        {
             Console.WriteLine($"  player at {player.transform.position}, status {(player.IsBullet() ? 3 : player.IsBig() ? 2 : 1)}, "
-                + player.GetComponent<tk2dSpriteAnimator>().clipName);
-            Console.WriteLine($"  camera at {SmoothFollow.Instance.transform.position}");
-        }
+                + $"{player.GetComponent<tk2dSpriteAnimator>().clipName}; camera at {SmoothFollow.Instance.transform.position}");
         Console.WriteLine($"saved: lives {GameSharePref.GetLife()}, stage {GameSharePref.GetState()}, score {GameSharePref.GetScore()}, coins {GameSharePref.GetCoin()}");
     }
 
@@ -193,19 +180,7 @@ public static class Host
         return Box(level, "mouth", x, bottom + 2.1f, 1.6f, 0.4f, true, mouthTag);
     }
 
-    private static EnemyMove Enemy(Transform level, string name, float x, float y, EnemyType type)
-    {
-        var enemy = Box(level, name, x, y, 0.8f, 1, true, "Enemy").AddComponent<EnemyMove>();
-        enemy.enemyType = type;
-        return enemy;
-    }
-
-    /// <summary>
-    /// One level: the ground from x -5 to 90 with a pit at 58-61, a pipe at 20 down into the
-    /// underground and one there at 30 back up to the pipe at 32; the finish pipe at 68 and the flag
-    /// at 75 lead to next. Along the way: a Life, two Bullets, a walker, a path enemy in the pipe at
-    /// 25, a Star, a trap, a spring and a LockPlatform over the pit.
-    /// </summary>
+    /// <summary>The ground from x -5 to 90, a pit at 58-61, the underground below 14-36.</summary>
     private static GameObject Level(string name, string next)
     {
         var root = Make(name);
@@ -239,11 +214,12 @@ public static class Host
         Box(t, "life", 3, 0.5f, 0.6f, 0.6f, true, "Life").AddComponent<ItemLife>();
         Box(t, "bullet", 5, 0.5f, 0.6f, 0.6f, true, "Bullet").AddComponent<ItemBullet>();
         Box(t, "bullet", 6.5f, 0.5f, 0.6f, 0.6f, true, "Bullet").AddComponent<ItemBullet>();
-        var walker = Enemy(t, "walker", 14, 0.5f, EnemyType.Walk);
+        var walker = Box(t, "walker", 14, 0.5f, 0.8f, 1, true, "Enemy").AddComponent<EnemyMove>();
         walker.gameObject.AddComponent<CharacterController2D>().platformMask = 1;
         Box(walker.transform, "head", 14, 1.125f, 0.8f, 0.25f, true, "EnemyHead").layer = HeadLayer;
         Pipe(t, 25, 0, "Untagged");
-        var plant = Enemy(t, "plant", 25, 1.5f, EnemyType.ByPath);
+        var plant = Box(t, "plant", 25, 1.5f, 0.8f, 1, true, "Enemy").AddComponent<EnemyMove>();
+        plant.enemyType = EnemyType.ByPath;
         plant.speed = 1;
         Box(t, "areaStop", 25, 1.5f, 5, 3, true, "AreaStop").AddComponent<AreaStop>().enemyMove = plant;
         Box(t, "star", 36, 0.5f, 0.6f, 0.6f, true, "Star").AddComponent<ItemStar>();

@@ -1,6 +1,4 @@
-/// <summary>
-/// Dark points are underground: the shared background is hidden there.
-/// </summary>
+/// <summary>Dark points are underground: the shared background is hidden there.</summary>
 public enum BgType
 {
     Light,

@@ -1,10 +1,7 @@
 using Rooster;
 using UnityEngine;
 
-/// <summary>
-/// The player's bullet: flies along x the way the sign of direction says, knocks over an enemy it
-/// touches, and goes back to the pool then, at a solid or after lifeTime seconds.
-/// </summary>
+/// <summary>Back to the pool when it hits an enemy or a solid, or after lifeTime seconds.</summary>
 public class Bullets : MonoBehaviour
 {
     public float speed = 12f;

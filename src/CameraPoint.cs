@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Where the camera stands for one part of a level: its height, and the leftmost x it shows.
-/// </summary>
+/// <summary>The camera's height for one part of a level, and the leftmost x it shows.</summary>
 public class CameraPoint : MonoBehaviour
 {
     public BgType bgType;

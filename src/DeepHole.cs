@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A pipe's mouth: the player comes out at outObj, where the camera takes pointCamera.
-/// </summary>
+/// <summary>A pipe's mouth: the player comes out at outObj, the camera at pointCamera.</summary>
 public class DeepHole : MonoBehaviour
 {
     public Transform outObj;

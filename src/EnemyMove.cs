@@ -11,7 +11,6 @@ public class EnemyMove : MonoBehaviour
 {
     public EnemyType enemyType;
     public float speed = 2f;
-    public float gravity = -25f;
     public float pathHeight = 1.5f;
     public int score = 100;
 
@@ -20,7 +19,6 @@ public class EnemyMove : MonoBehaviour
 
     private CharacterController2D controller;
     private float direction = -1;
-    private float fallSpeed;
     private float pathBottom;
     private bool isStop;
 
@@ -44,8 +42,7 @@ public class EnemyMove : MonoBehaviour
             }
             return;
         }
-        fallSpeed = controller.isGrounded ? 0 : fallSpeed + gravity * Time.deltaTime;
-        controller.move(new Vector3(direction * speed, fallSpeed) * Time.deltaTime);
+        controller.move(new Vector3(direction * speed * Time.deltaTime, 0));
         if (controller.velocity.x == 0)
         {
             direction = -direction;
@@ -75,9 +72,7 @@ public class EnemyMove : MonoBehaviour
         isStop = false;
     }
 
-    /// <summary>
-    /// Stomped: flattened, then removed.
-    /// </summary>
+    /// <summary>Stomped: flattened, then removed.</summary>
     public void EnemyDeath()
     {
         if (Die())
@@ -87,9 +82,7 @@ public class EnemyMove : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Knocked over: turned upside down, it falls out of the level.
-    /// </summary>
+    /// <summary>Knocked over: turned upside down, it falls out of the level.</summary>
     public void EnemyDrop()
     {
         if (Die())
@@ -102,9 +95,7 @@ public class EnemyMove : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// A path enemy killed: removed at once.
-    /// </summary>
+    /// <summary>A path enemy killed: removed at once.</summary>
     public void EnemyTreeDeath()
     {
         if (Die())

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A pickup: IsEat says yes once, so that one touch gives one pickup.
-/// </summary>
+/// <summary>A pickup: IsEat says yes once, so that one touch gives one pickup.</summary>
 public class Item : MonoBehaviour
 {
     private bool isEat;

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// A spring: the player is launched to jumpHeight.
-/// </summary>
+/// <summary>A spring: the player is launched to jumpHeight.</summary>
 public class JumpPop : MonoBehaviour
 {
     public float jumpHeight = 5f;

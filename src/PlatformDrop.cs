@@ -1,17 +1,13 @@
 using DG.Tweening;
 using UnityEngine;
 
-/// <summary>
-/// A platform that drops away shortly after it is first landed on, then is removed.
-/// </summary>
+/// <summary>Drops away shortly after it is first landed on, then is removed.</summary>
 public class PlatformDrop : MonoBehaviour
 {
     public float delay = 0.5f;
     private bool isDrop;
 
-    /// <summary>
-    /// Called on every collision with the player; only the first one starts the drop.
-    /// </summary>
+    /// <summary>Called on every collision with the player; the first starts the drop.</summary>
     public void Action()
     {
         if (isDrop)

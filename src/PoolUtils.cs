@@ -3,31 +3,21 @@ using UnityEngine;
 
 namespace Rooster
 {
-    /// <summary>
-    /// Despawn deactivates an object and keeps it under its name for the next Spawn of that prefab.
-    /// </summary>
+    /// <summary>Despawn keeps an object, inactive, for the next Spawn of its name.</summary>
     public static class PoolUtils
     {
         private static readonly Dictionary<string, List<Transform>> pool = new Dictionary<string, List<Transform>>();
 
         public static Transform Spawn(string name, Vector3 position, Quaternion rotation)
         {
-            List<Transform> free;
-            if (pool.TryGetValue(name, out free))
-            {
-                free.RemoveAll(t => t == null);
-                if (free.Count > 0)
-                {
-                    Transform t = free[0];
-                    free.RemoveAt(0);
-                    t.position = position;
-                    t.gameObject.SetActive(true);
-                    return t;
-                }
-            }
-            GameObject go = Object.Instantiate(Resources.Load<GameObject>(name), position, rotation);
-            go.name = name;
-            return go.transform;
+            List<Transform> free = Free(name);
+            free.RemoveAll(t => t == null);
+            Transform spawned = free.Count > 0 ? free[0] : Object.Instantiate(Resources.Load<GameObject>(name), position, rotation).transform;
+            free.Remove(spawned);
+            spawned.name = name;
+            spawned.position = position;
+            spawned.gameObject.SetActive(true);
+            return spawned;
         }
 
         public static T Spawn<T>(string name, Vector3 position, Quaternion rotation) where T : Component
@@ -38,15 +28,19 @@ namespace Rooster
         public static void Despawn(Transform t)
         {
             t.gameObject.SetActive(false);
-            List<Transform> free;
-            if (!pool.TryGetValue(t.name, out free))
+            if (!Free(t.name).Contains(t))
             {
-                pool[t.name] = free = new List<Transform>();
+                Free(t.name).Add(t);
             }
-            if (!free.Contains(t))
+        }
+
+        private static List<Transform> Free(string name)
+        {
+            if (!pool.ContainsKey(name))
             {
-                free.Add(t);
+                pool[name] = new List<Transform>();
             }
+            return pool[name];
         }
     }
 }

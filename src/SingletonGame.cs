@@ -2,10 +2,7 @@ using UnityEngine;
 
 namespace Rooster
 {
-    /// <summary>
-    /// Instance is the live T of the scene, else a new object holding one. A cached instance that
-    /// a scene change destroyed compares equal to null, so the next scene's T is found again.
-    /// </summary>
+    /// <summary>Instance is the live T of the scene, else a new object holding one.</summary>
     public class SingletonGame<T> : MonoBehaviour where T : MonoBehaviour
     {
         private static T instance;

@@ -2,10 +2,7 @@ using Prime31;
 using Rooster;
 using UnityEngine;
 
-/// <summary>
-/// The camera follows the player's x, at the current point's height and never left of the point.
-/// It stays where it is once the player is gone.
-/// </summary>
+/// <summary>Follows the player's x at the camera point's height, never left of the point.</summary>
 public class SmoothFollow : SingletonGame<SmoothFollow>
 {
     private CharacterController2D player;

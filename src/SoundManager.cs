@@ -1,10 +1,7 @@
 using Rooster;
 using UnityEngine;
 
-/// <summary>
-/// Music and sound settings saved in PlayerPrefs; kept across scene loads. A missing key reads 0,
-/// so both are off until the menu's first launch turns them on.
-/// </summary>
+/// <summary>Kept across scene loads; the music and sound settings are saved in PlayerPrefs.</summary>
 public class SoundManager : SingletonGame<SoundManager>
 {
     public AudioSource music, sound;

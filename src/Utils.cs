@@ -4,10 +4,7 @@ namespace Rooster
 {
     public static class Utils
     {
-        /// <summary>
-        /// Loads the prefab by name; instantiate makes a copy in the scene, and keep holds that copy
-        /// across scene loads.
-        /// </summary>
+        /// <summary>keep holds the instantiated copy across scene loads.</summary>
         public static GameObject LoadPrefab(string name, bool instantiate, bool keep)
         {
             GameObject prefab = Resources.Load<GameObject>(name);

@@ -5,58 +5,52 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-namespace Prime31
+namespace Prime31;
+
+public class CharacterController2D : MonoBehaviour
 {
-    public class CharacterController2D : MonoBehaviour
+    public event Action<RaycastHit2D> onControllerCollidedEvent;
+    public event Action<Collider2D> onTriggerEnterEvent;
+    public event Action<Collider2D> onTriggerExitEvent;
+
+    public LayerMask platformMask = -1;
+    public bool ignoreOneWayPlatformsThisFrame;
+    public bool isGrounded { get; private set; }
+    public Vector3 velocity { get; private set; }
+
+    public void move(Vector3 deltaMovement)
     {
-        public event Action<RaycastHit2D> onControllerCollidedEvent;
-        public event Action<Collider2D> onTriggerEnterEvent;
-        public event Action<Collider2D> onTriggerExitEvent;
-
-        public LayerMask platformMask = -1;
-        /// <summary>Solids on these layers stop only a fall onto them.</summary>
-        public LayerMask oneWayPlatformMask = 0;
-        public bool ignoreOneWayPlatformsThisFrame;
-        public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
-
-        public void move(Vector3 deltaMovement)
-        {
-            BoxCollider2D box = GetComponent<BoxCollider2D>();
-            var solids = FindObjectsOfType<BoxCollider2D>()
-                .Where(s => !s.isTrigger && s.gameObject != gameObject && (platformMask & 1 << s.gameObject.layer) != 0).ToList();
-            var touched = new List<BoxCollider2D>();
-            Vector3 start = transform.position;
-            transform.position += new Vector3(Sweep(box, solids, deltaMovement.x, true, touched), 0);
-            float dy = Sweep(box, solids, deltaMovement.y, false, touched);
-            transform.position += new Vector3(0, dy);
-            isGrounded = deltaMovement.y < 0 && dy > deltaMovement.y;
-            velocity = (transform.position - start) / Time.deltaTime;
-            ignoreOneWayPlatformsThisFrame = false;
-            foreach (var solid in touched) onControllerCollidedEvent?.Invoke(new RaycastHit2D { collider = solid });
-        }
-
-        /// <summary>Shortens a move along one axis to the nearest solid ahead; solids it is already inside do not stop it.</summary>
-        private float Sweep(BoxCollider2D box, List<BoxCollider2D> solids, float delta, bool horizontal, List<BoxCollider2D> touched)
-        {
-            foreach (var solid in solids)
-            {
-                if ((oneWayPlatformMask & 1 << solid.gameObject.layer) != 0 && (horizontal || delta > 0 || ignoreOneWayPlatformsThisFrame))
-                    continue;
-                float along = horizontal ? box.center.x : box.center.y, solidAlong = horizontal ? solid.center.x : solid.center.y;
-                float across = horizontal ? box.center.y : box.center.x, solidAcross = horizontal ? solid.center.y : solid.center.x;
-                float gap = Math.Abs(solidAlong - along) - (horizontal ? box.size.x + solid.size.x : box.size.y + solid.size.y) / 2;
-                bool facing = BoxCollider2D.Overlap(across, solidAcross, (horizontal ? box.size.y + solid.size.y : box.size.x + solid.size.x) / 2);
-                if (facing && gap > -1e-3f && delta != 0 && Math.Sign(solidAlong - along) == Math.Sign(delta) && Math.Abs(delta) >= gap)
-                {
-                    delta = Math.Sign(delta) * Math.Max(gap, 0);
-                    touched.Add(solid);
-                }
-            }
-            return delta;
-        }
-
-        private void OnTriggerEnter2D(Collider2D col) => onTriggerEnterEvent?.Invoke(col);
-        private void OnTriggerExit2D(Collider2D col) => onTriggerExitEvent?.Invoke(col);
+        BoxCollider2D box = GetComponent<BoxCollider2D>();
+        var solids = FindObjectsOfType<BoxCollider2D>()
+            .Where(s => !s.isTrigger && s.gameObject != gameObject && (platformMask & 1 << s.gameObject.layer) != 0).ToList();
+        var touched = new List<BoxCollider2D>();
+        Vector3 start = transform.position;
+        transform.position += new Vector3(Sweep(box, solids, deltaMovement.x, true, touched), 0);
+        float dy = Sweep(box, solids, deltaMovement.y, false, touched);
+        transform.position += new Vector3(0, dy);
+        isGrounded = deltaMovement.y < 0 && dy > deltaMovement.y;
+        velocity = (transform.position - start) * (1 / Time.deltaTime);
+        foreach (var solid in touched) onControllerCollidedEvent?.Invoke(new RaycastHit2D { collider = solid });
     }
+
+    /// <summary>Stops a move along one axis at the nearest solid ahead, but not one it is inside.</summary>
+    private float Sweep(BoxCollider2D box, List<BoxCollider2D> solids, float delta, bool horizontal, List<BoxCollider2D> touched)
+    {
+        foreach (var solid in solids)
+        {
+            float along = horizontal ? box.center.x : box.center.y, solidAlong = horizontal ? solid.center.x : solid.center.y;
+            float across = horizontal ? box.center.y : box.center.x, solidAcross = horizontal ? solid.center.y : solid.center.x;
+            float gap = Math.Abs(solidAlong - along) - (horizontal ? box.size.x + solid.size.x : box.size.y + solid.size.y) / 2;
+            bool facing = BoxCollider2D.Overlap(across, solidAcross, (horizontal ? box.size.y + solid.size.y : box.size.x + solid.size.x) / 2);
+            if (facing && gap > -1e-3f && delta != 0 && Math.Sign(solidAlong - along) == Math.Sign(delta) && Math.Abs(delta) >= gap)
+            {
+                delta = Math.Sign(delta) * Math.Max(gap, 0);
+                touched.Add(solid);
+            }
+        }
+        return delta;
+    }
+
+    private void OnTriggerEnter2D(Collider2D col) => onTriggerEnterEvent?.Invoke(col);
+    private void OnTriggerExit2D(Collider2D col) => onTriggerExitEvent?.Invoke(col);
 }

@@ -1,7 +1,8 @@
-// Stand-in for the NGUI label: it keeps its text.
-using UnityEngine;
+// Stand-in for the NGUI label, which keeps its text; and the namespace UnityEngine.UI, which the
+// scripts import and don't use.
+namespace UnityEngine.UI { }
 
-public class UILabel : MonoBehaviour
+public class UILabel : UnityEngine.MonoBehaviour
 {
     public string text = "";
 }

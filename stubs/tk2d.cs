@@ -8,8 +8,7 @@ public class tk2dButton : MonoBehaviour
     public event ButtonHandlerDelegate ButtonDownEvent;
     public event ButtonHandlerDelegate ButtonUpEvent;
 
-    public void Press() => ButtonDownEvent?.Invoke(this);
-    public void Release() => ButtonUpEvent?.Invoke(this);
+    public void Hold(bool down) => (down ? ButtonDownEvent : ButtonUpEvent)?.Invoke(this);
 }
 
 public class tk2dTextMesh : MonoBehaviour
