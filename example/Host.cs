@@ -49,7 +49,7 @@ public static class Host
             case "tap": Hold(arg, true); Engine.Step(); Hold(arg, false); Engine.Step(); break;
             case "press": Hold(arg, true); Engine.Step(); break;
             case "release": Hold(arg, false); Engine.Step(); break;
-            case "joy": Object.FindObjectOfType<ETCJoystick>().Move(arg == "left" ? -1 : arg == "right" ? 1 : 0); Engine.Step(); break;
+            case "joy": Object.FindObjectOfType<ETCJoystick>()?.Move(arg == "left" ? -1 : arg == "right" ? 1 : 0); Engine.Step(); break;
             case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
             case "show": Show(); break;
             case "": break;
@@ -77,7 +77,7 @@ public static class Host
         Player player = Object.FindObjectOfType<Player>();
         if (player != null)
             Console.WriteLine($"  player at {player.transform.position}, status {(player.IsBullet() ? 3 : player.IsBig() ? 2 : 1)}, "
-                + $"{player.GetComponent<tk2dSpriteAnimator>().clipName}; camera at {SmoothFollow.Instance.transform.position}");
+                + $"{player.GetComponent<tk2dSpriteAnimator>().clipName}; camera at {SmoothFollow.Instance.transform.position}, background {GameManager.Instance.bg.activeSelf}");
         Console.WriteLine($"saved: lives {GameSharePref.GetLife()}, stage {GameSharePref.GetState()}, score {GameSharePref.GetScore()}, coins {GameSharePref.GetCoin()}");
     }
 
