@@ -219,6 +219,7 @@ public class Player : MonoBehaviour
 				PoolUtils.Despawn(col.transform);
 				// Started by name so it runs as a coroutine on this component; the shield lasts 12
 				// seconds after pickup.
+				StopCoroutine("PlayerProtected");
 				StartCoroutine("PlayerProtected");
 			}
 		}
@@ -566,6 +567,10 @@ public class Player : MonoBehaviour
 	public void JumpLow()
 	{
 		jumpHeight = jumpHeightMin;
+		if (playerStatus == 2 || playerStatus == 3)
+		{
+			jumpHeight = jumpHeightStatusbig;
+		}
 		_up = true;
 	}
 	public void JumpLowUp()

@@ -52,6 +52,9 @@ public class GameTests : HostTest
         Assert.InRange(Peak(player), 1.9f, 2.1f);
         Run("tap JumpHigh");
         Assert.InRange(Peak(player), 2.9f, 3.1f);
+        player.SetPlayerStatus();
+        Run("tap JumpLow");
+        Assert.InRange(Peak(player), 3.3f, 3.6f);
     }
 
     [Fact]
