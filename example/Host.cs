@@ -78,7 +78,7 @@ public static class Host
         if (player != null)
             Console.WriteLine($"  player at {player.transform.position}, status {(player.IsBullet() ? 3 : player.IsBig() ? 2 : 1)}, "
                 + $"{player.GetComponent<tk2dSpriteAnimator>().clipName}; camera at {SmoothFollow.Instance.transform.position}, background {GameManager.Instance.bg.activeSelf}");
-        Console.WriteLine($"saved: lives {GameSharePref.GetLife()}, stage {GameSharePref.GetState()}, score {GameSharePref.GetScore()}, coins {GameSharePref.GetCoin()}");
+        Console.WriteLine($"saved: lives {GameSharePref.GetLife()}, stage {GameSharePref.GetStage()}, score {GameSharePref.GetScore()}, coins {GameSharePref.GetCoin()}");
     }
 
     private static GameObject Make(string name, float x = 0, float y = 0, Transform parent = null)

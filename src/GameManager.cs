@@ -25,9 +25,9 @@ public class GameManager : SingletonGame<GameManager> {
     /// </summary>
     private void Awake()
     {        
-		Utils.LoadPrefab("[Level" + GameSharePref.GetState() + "]", true, false);
+		Utils.LoadPrefab("[Level" + GameSharePref.GetStage() + "]", true, false);
         txtCoin.text = "X" + GameSharePref.GetCoin();
-        txtWorld.text = GameSharePref.GetState().ToString();
+        txtWorld.text = GameSharePref.GetStage().ToString();
 		txtScore.text = GameSharePref.GetScore().ToString();
         AdmobManager.Instance.HideBanner();
         AdmobManager.Instance.RequestInterstitial();

@@ -14,9 +14,9 @@ public class MapManager : MonoBehaviour {
     private void Start() {
 		txtScore.text = GameSharePref.GetScore ().ToString ();
 		txtCoin.text = "X " + GameSharePref.GetCoin ();
-		txtWorld.text = "" + GameSharePref.GetState ();
+		txtWorld.text = "" + GameSharePref.GetStage ();
 		txtLife.text = "X " + GameSharePref.GetLife ();
-		txtWorldCenter.text = "World " + GameSharePref.GetState ();
+		txtWorldCenter.text = "World " + GameSharePref.GetStage ();
         AdmobManager.Instance.HideBanner();
         AdmobManager.Instance.RequestInterstitial();
     }

@@ -87,7 +87,7 @@ public class GameTests : HostTest
     {
         Put(Play(), 68, 2.6f);
         Run("wait 0.2\ntap Down");
-        Assert.Equal("1-2", GameSharePref.GetState());
+        Assert.Equal("1-2", GameSharePref.GetStage());
         Assert.Contains("txtWorldCenter: World 1-2", Run("wait 1.6\nshow"));
     }
 
@@ -97,7 +97,7 @@ public class GameTests : HostTest
         Player player = Play();
         Put(player, 74, 0.5f);
         Assert.Contains("[sound] stage_clear", Run("press Right\nwait 0.3"));
-        Assert.Equal(("1-2", true, true), (GameSharePref.GetState(), GameManager.Instance.IsWin, player == null));
+        Assert.Equal(("1-2", true, true), (GameSharePref.GetStage(), GameManager.Instance.IsWin, player == null));
         Run("wait 3\ntap Play\nwait 0.1");
         Assert.NotNull(Find<LevelManager>("[Level1-2]"));
     }

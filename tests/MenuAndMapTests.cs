@@ -10,7 +10,7 @@ public class MenuAndMapTests : HostTest
     public void FirstLaunchSeedsProgressAndTurnsAudioOn()
     {
         string printed = Run("wait 1.25");
-        Assert.Equal((3, "1-1", 1, 1), (GameSharePref.GetLife(), GameSharePref.GetState(), GameSharePref.GetPlayerStatus(), PlayerPrefs.GetInt("first")));
+        Assert.Equal((3, "1-1", 1, 1), (GameSharePref.GetLife(), GameSharePref.GetStage(), GameSharePref.GetPlayerStatus(), PlayerPrefs.GetInt("first")));
         Assert.Equal("btn_music btn_sound", Sprites);
         Assert.Contains("[music] menu", printed);
         Assert.Contains("[ad] banner shown", printed);
@@ -73,7 +73,7 @@ public class MenuAndMapTests : HostTest
         Engine.Clear();
         PlayerPrefs.path = PlayerPrefs.path;
         Host.Start();
-        Assert.Equal((300, "1-1", false), (GameSharePref.GetScore(), GameSharePref.GetState(), SoundManager.Instance.IsMusicOn));
+        Assert.Equal((300, "1-1", false), (GameSharePref.GetScore(), GameSharePref.GetStage(), SoundManager.Instance.IsMusicOn));
         Assert.Equal("btn_music_disable btn_sound", Sprites);
     }
 }
