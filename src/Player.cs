@@ -49,7 +49,7 @@ public class Player : MonoBehaviour
 	private Transform playerTrans;
 	private bool isFire = false;
 	private float nextFire;
-	private bool cantFire = false;
+	private bool canFire = false;
 	private bool isLoseStatus = false;
 	private bool isDie = false;
 	//status 1=small 2=big 3=bullet
@@ -84,7 +84,7 @@ public class Player : MonoBehaviour
 		}
 		else if (playerStatus == 3)
 		{
-			cantFire = true;
+			canFire = true;
 			jumpHeight = jumpHeightStatusbig;
 		}
 	}
@@ -416,9 +416,9 @@ public class Player : MonoBehaviour
 		// _up is cleared every frame so a button press gives one jump, the same as GetKeyDown for
 		// the keyboard.
 		_up = false;
-		// Firing needs the button held, cantFire set by status 3, the fireRate delay passed, and
+		// Firing needs the button held, canFire set by status 3, the fireRate delay passed, and
 		// no win yet.
-		if (isFire && cantFire && Time.time > nextFire && !SingletonGame<GameManager>.Instance.IsWin)
+		if (isFire && canFire && Time.time > nextFire && !SingletonGame<GameManager>.Instance.IsWin)
 		{
             SoundManager.Instance.PlaySound("fire");
 			nextFire = Time.time + fireRate;
@@ -627,7 +627,7 @@ public class Player : MonoBehaviour
 		else if (playerStatus == 2)
 		{
 			playerStatus = 3;
-			cantFire = true;
+			canFire = true;
 			jumpHeight = jumpHeightStatusbig;
 		}
 		GameSharePref.SavePlayerStatus(playerStatus);
@@ -650,7 +650,7 @@ public class Player : MonoBehaviour
 					   .AppendCallback(() =>
 					   {
 						   playerTrans.localScale = Vector3.one;
-						   cantFire=false;
+						   canFire=false;
 					   });
 		}
 		GameSharePref.SavePlayerStatus(playerStatus);
