@@ -22,7 +22,7 @@ public class ControllerManager : SingletonGame<ControllerManager> {
 		btnRight.ButtonDownEvent += OnMoveRight;
 		btnRight.ButtonUpEvent += OnMoveRightUp;
 		btnJumpLow.ButtonDownEvent += OnJumpLow;
-		btnJumpLow.ButtonUpEvent += OnJumpLowtUp;
+		btnJumpLow.ButtonUpEvent += OnJumpLowUp;
 		btnJumpHeight.ButtonDownEvent += OnJumpHeight;
 		btnJumpHeight.ButtonUpEvent += OnJumpHeightUp;
 		btnFire.ButtonDownEvent += OnFire;
@@ -88,16 +88,16 @@ public class ControllerManager : SingletonGame<ControllerManager> {
 		player.JumpLow();
 	}
 
-	private void OnJumpLowtUp(tk2dButton source) {
+	private void OnJumpLowUp(tk2dButton source) {
 		player.JumpLowUp();
 	}
 
 	private void OnJumpHeight(tk2dButton source) {
-		player.JumpHight();
+		player.JumpHigh();
 	}
 
 	private void OnJumpHeightUp(tk2dButton source) {
-		player.JumpHightUp();
+		player.JumpHighUp();
 	}
 
 }

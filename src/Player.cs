@@ -580,7 +580,7 @@ public class Player : MonoBehaviour
 	/// <summary>
 	/// Big and bullet states always use jumpHeightStatusbig, whichever jump button is pressed.
 	/// </summary>
-	public void JumpHight()
+	public void JumpHigh()
 	{
         jumpHeight = jumpHeightMax;
 		if (playerStatus == 2 || playerStatus == 3)
@@ -589,7 +589,7 @@ public class Player : MonoBehaviour
 		}
 		_up = true;
 	}
-	public void JumpHightUp()
+	public void JumpHighUp()
 	{
 		_up = false;
 	}
