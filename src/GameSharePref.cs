@@ -7,8 +7,8 @@ using UnityEngine;
 public class GameSharePref {
 
     public static void SaveScore(int score) {
-        int diem = PlayerPrefs.GetInt("score") + score;
-        PlayerPrefs.SetInt("score", diem);
+        int saveScore = PlayerPrefs.GetInt("score") + score;
+        PlayerPrefs.SetInt("score", saveScore);
     }
 
     public static int GetScore() {

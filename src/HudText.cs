@@ -4,14 +4,14 @@ using DG.Tweening;
 
 public class HudText
 {
-    public static void Show(Transform trans, int coin)
+    public static void Show(Transform trans, int score)
     {
         Transform t = PoolUtils.Spawn("HudText", trans.position, Quaternion.identity);
 
-        t.GetComponent<tk2dTextMesh>().text = coin.ToString();
+        t.GetComponent<tk2dTextMesh>().text = score.ToString();
         // Tween is relative to spawn point: rises 0.4 units over 0.5 seconds, then returns to the
         // pool.
-        t.DOMoveY(t.transform.position.y + 0.4f, 0.5f).OnComplete(() =>
+        t.DOMoveY(t.position.y + 0.4f, 0.5f).OnComplete(() =>
         {
             PoolUtils.Despawn(t);
         });
