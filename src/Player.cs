@@ -333,7 +333,7 @@ public class Player : MonoBehaviour
 		yield return new WaitForSeconds(12f);
 		isProtected = false;
 		protect.SetActive(false);
-		if (SingletonGame<SmoothFollow>.Instance.GetcameraPoint().bgType == BgType.Dark)
+		if (SingletonGame<SmoothFollow>.Instance.GetCameraPoint().bgType == BgType.Dark)
 		{
             SoundManager.Instance.PlayMusic("theme");
 		}

@@ -18,7 +18,7 @@ public class SmoothFollow : SingletonGame<SmoothFollow>
         cameraPoint = point;
     }
 
-    public CameraPoint GetcameraPoint()
+    public CameraPoint GetCameraPoint()
     {
         return cameraPoint;
     }
