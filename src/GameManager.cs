@@ -27,7 +27,7 @@ public class GameManager : SingletonGame<GameManager> {
     {        
 		Utils.LoadPrefab("[Level" + GameSharePref.GetStage() + "]", true, false);
         txtCoin.text = "X" + GameSharePref.GetCoin();
-        txtWorld.text = GameSharePref.GetStage().ToString();
+        txtWorld.text = GameSharePref.GetStage();
 		txtScore.text = GameSharePref.GetScore().ToString();
         AdmobManager.Instance.HideBanner();
         AdmobManager.Instance.RequestInterstitial();

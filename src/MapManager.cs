@@ -14,7 +14,7 @@ public class MapManager : MonoBehaviour {
     private void Start() {
 		txtScore.text = GameSharePref.GetScore ().ToString ();
 		txtCoin.text = "X " + GameSharePref.GetCoin ();
-		txtWorld.text = "" + GameSharePref.GetStage ();
+		txtWorld.text = GameSharePref.GetStage ();
 		txtLife.text = "X " + GameSharePref.GetLife ();
 		txtWorldCenter.text = "World " + GameSharePref.GetStage ();
         AdmobManager.Instance.HideBanner();
